@@ -1,0 +1,28 @@
+using System;
+using System.IO;
+using MatrixRomUtils;
+
+class Program
+{
+    static void Main()
+    {
+        // AppLog: a fresh log file, with every message above Info echoed to the console.
+        string logFile = Path.Combine(Path.GetTempPath(), "example-log.txt");
+        AppLog.SetPath(logFile);
+        AppLog.SetLogDelegate((text, priority) => Console.WriteLine("delegate " + priority + ": " + text));
+        AppLog.ilog("program started");
+        AppLog.wlog("disk almost full");
+        AppLog.elog("could not open the settings");
+        try { throw new InvalidOperationException("sample failure"); }
+        catch (Exception ex) { AppLog.exlog(ex); }
+        Console.WriteLine("--- " + logFile);
+        Console.Write(File.ReadAllText(logFile));
+
+        // cIniFile.Utils: Romanian dates, the reversible coding, MD5.
+        DateTime date = cIniFile.Utils.ConvertToDateTimeFromRO("13/12/2026");
+        Console.WriteLine("13/12/2026 -> " + date.ToString("yyyy-MM-dd") + " -> " + cIniFile.Utils.ConvertToDateTimeToRO(date));
+        string coded = cIniFile.Utils.Encript("Cod 42");
+        Console.WriteLine("Encript: " + coded + " Decript: " + cIniFile.Utils.Decript(coded));
+        Console.WriteLine("CryptData length: " + cIniFile.Utils.CryptData("parola").Length);
+    }
+}
