@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using CheckUSB;
 using MatrixRomUtils;
 
 class Program
@@ -24,5 +25,18 @@ class Program
         string coded = cIniFile.Utils.Encript("Cod 42");
         Console.WriteLine("Encript: " + coded + " Decript: " + cIniFile.Utils.Decript(coded));
         Console.WriteLine("CryptData length: " + cIniFile.Utils.CryptData("parola").Length);
+
+        // CheckUSB: the devices that WMI (here the stand-in, fed by WMI_DEVICES) reports.
+        USBUtility usb = new USBUtility();
+        Main_Load devices = usb.Load_PNPs();
+        Console.WriteLine("Cod_PNP: " + string.Join(", ", devices.Cod_PNP.ToArray()));
+        Console.WriteLine("Drive: " + string.Join(", ", devices.Drive.ToArray()));
+        Console.WriteLine("USBMSD: " + string.Join(", ", devices.USBMSD.ToArray()));
+        Console.WriteLine("stick code of E: " + usb.GetUSBStickCode("E:"));
+        string keyFolder = Path.Combine(Path.GetTempPath(), "example-key");
+        Directory.CreateDirectory(keyFolder);
+        usb.EncryptPNP(@"USBSTOR\DISK&VEN_NONE&PROD_NONE&REV_0.00\NOTATTACHED" + "Example", keyFolder, "key.dat");
+        Console.Write("key file holds: " + usb.DecryptPNP(keyFolder, "key.dat"));
+        Console.WriteLine("ValidateUSB: " + usb.ValidateUSB(keyFolder, "key.dat", "Example"));
     }
 }
