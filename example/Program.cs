@@ -38,5 +38,16 @@ class Program
         usb.EncryptPNP(@"USBSTOR\DISK&VEN_NONE&PROD_NONE&REV_0.00\NOTATTACHED" + "Example", keyFolder, "key.dat");
         Console.Write("key file holds: " + usb.DecryptPNP(keyFolder, "key.dat"));
         Console.WriteLine("ValidateUSB: " + usb.ValidateUSB(keyFolder, "key.dat", "Example"));
+
+        // Utils.IniFile: INI values through the profile functions (here the kernel32 stand-in).
+        string iniFile = Path.Combine(Path.GetTempPath(), "example.ini");
+        File.Delete(iniFile);
+        Utils.IniFile.SetPath(iniFile);
+        Utils.IniFile.WriteValue("Connection", "Server", "localhost");
+        Utils.IniFile.WriteValue("Language", "ro");
+        Console.WriteLine("Server=" + Utils.IniFile.ReadValue("Connection", "Server") + " Language=" + Utils.IniFile.ReadValue("Language"));
+        Utils.IniFile.WriteUltCode(date, 3, usb.GetUSBStickCode("E:"), "123456789");
+        Console.WriteLine("--- " + iniFile);
+        Console.Write(File.ReadAllText(iniFile));
     }
 }
