@@ -32,7 +32,8 @@ class Program
         Console.WriteLine("Cod_PNP: " + string.Join(", ", devices.Cod_PNP.ToArray()));
         Console.WriteLine("Drive: " + string.Join(", ", devices.Drive.ToArray()));
         Console.WriteLine("USBMSD: " + string.Join(", ", devices.USBMSD.ToArray()));
-        Console.WriteLine("stick code of E: " + usb.GetUSBStickCode("E:"));
+        string stickCode = usb.GetUSBStickCode("E:");
+        Console.WriteLine("stick code of E: " + stickCode);
         string keyFolder = Path.Combine(Path.GetTempPath(), "example-key");
         Directory.CreateDirectory(keyFolder);
         usb.EncryptPNP(@"USBSTOR\DISK&VEN_NONE&PROD_NONE&REV_0.00\NOTATTACHED" + "Example", keyFolder, "key.dat");
@@ -46,7 +47,7 @@ class Program
         Utils.IniFile.WriteValue("Connection", "Server", "localhost");
         Utils.IniFile.WriteValue("Language", "ro");
         Console.WriteLine("Server=" + Utils.IniFile.ReadValue("Connection", "Server") + " Language=" + Utils.IniFile.ReadValue("Language"));
-        Utils.IniFile.WriteUltCode(date, 3, usb.GetUSBStickCode("E:"), "123456789");
+        Utils.IniFile.WriteUltCode(date, 3, stickCode, "123456789");
         Console.WriteLine("--- " + iniFile);
         Console.Write(File.ReadAllText(iniFile));
     }
