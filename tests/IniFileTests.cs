@@ -56,7 +56,10 @@ public class IniFileTests
 
         Assert.Equal(new[] { 640, 480, 30, 40 }, new[] { loaded.Width, loaded.Height, loaded.Top, loaded.Left });
         Assert.Equal(FormWindowState.Minimized, loaded.WindowState);
-        Assert.Throws<FormatException>(() => IniFile.LoadFormCoords(new Form { Name = "NeverSaved" }));
+
+        Form first = new Form { Name = "NeverSaved", Width = 300 };
+        IniFile.LoadFormCoords(first);
+        Assert.Equal(300, first.Width);
     }
 
     [Fact]

@@ -189,6 +189,7 @@ namespace cIniFile
 			}
 			public static void LoadFormCoords(Form form)
 			{
+				if (ReadValue(form.Name,"width")=="") return; // nothing saved yet, such as on first launch
 				form.Width=int.Parse(ReadValue(form.Name,"width")); 
 				form.Height=int.Parse(ReadValue(form.Name,"height"));
 				form.Top =int.Parse(ReadValue(form.Name,"top"));
