@@ -64,15 +64,12 @@ namespace CheckUSB
 			try
 			{
 				Main_Load objMain_Load = new Main_Load();
-				objMain_Load.Cod_PNP = new ArrayList();
 				objMain_Load.USBMSD = new ArrayList();
 				
 				// Collect the USB Storage devices IDs
 				string strPNPdeviceid ="";
 				string strPNPdeviceidFinal ="";
 				string strPNPdeviceidSub ="";
-				int i = 0;
-				ManagementObject managementObject;
 
 				// TO COLLECT THE PNP OF ALL STORAGE DEVICES ONLY,
 				// Get the All the Win32_DiskDrives & get the 
@@ -83,9 +80,7 @@ namespace CheckUSB
 
 				foreach(ManagementObject pnpDevice in deviceCollection)
 				{
-					managementObject = (ManagementObject)pnpDevice; 
-
-					sDeviceID = managementObject["DeviceID"].ToString();
+					sDeviceID = pnpDevice["DeviceID"].ToString();
 
 					if(sDeviceID.IndexOf("\\") >= 0 )
 					
@@ -104,26 +99,22 @@ namespace CheckUSB
 
 				foreach (ManagementObject usbDevice in deviceCollection)
 				{
-						
-					managementObject = (ManagementObject)usbDevice; 
-
-					foreach(ManagementObject partition in new ManagementObjectSearcher("ASSOCIATORS OF {Win32_DiskDrive.DeviceID='" + managementObject["DeviceID"] + "'} WHERE AssocClass = Win32_DiskDriveToDiskPartition").Get())
+					foreach(ManagementObject partition in new ManagementObjectSearcher("ASSOCIATORS OF {Win32_DiskDrive.DeviceID='" + usbDevice["DeviceID"] + "'} WHERE AssocClass = Win32_DiskDriveToDiskPartition").Get())
 					{
 							
 						foreach(ManagementObject logicalDisk in new ManagementObjectSearcher("ASSOCIATORS OF {Win32_DiskPartition.DeviceID='" + partition["DeviceID"] + @"'} WHERE AssocClass = Win32_LogicalDiskToPartition").Get())
 						{
 							
-							strPNPdeviceid = managementObject["PNPDeviceID"].ToString();
+							strPNPdeviceid = usbDevice["PNPDeviceID"].ToString();
 							
 							strPNPdeviceidFinal = strPNPdeviceid.Substring(0,strPNPdeviceid.LastIndexOf("&"));
 
 							strPNPdeviceidSub = strPNPdeviceidFinal.Substring(strPNPdeviceidFinal.LastIndexOf("\\")+1);
 
 									
-							int strPNPdeviceidFind = -1;
-							strPNPdeviceidFind = strPNPdeviceidSub.IndexOf("&",0,strPNPdeviceidSub.Length);
+							int intPNPdeviceidFind = strPNPdeviceidSub.IndexOf("&",0,strPNPdeviceidSub.Length);
 
-							if(strPNPdeviceidFind > 0)
+							if(intPNPdeviceidFind > 0)
 							{
 								objMain_Load.Cod_PNP.Add(strPNPdeviceidFinal.Substring(0,strPNPdeviceidFinal.LastIndexOf("\\")));
 								objMain_Load.Drive.Add(logicalDisk["Name"]);
@@ -136,7 +127,6 @@ namespace CheckUSB
 							
 						}
 					}
-					i++;
 				}
 
 				
@@ -170,8 +160,7 @@ namespace CheckUSB
 				else
 					FileStream = new FileStream(strFileName,FileMode.Create);
 
-				CryptoStreamMode CryptoStreamMode = CryptoStreamMode.Write;
-				CryptoStream CryptoStream = new CryptoStream(FileStream, ICTransform, CryptoStreamMode);
+				CryptoStream CryptoStream = new CryptoStream(FileStream, ICTransform, CryptoStreamMode.Write);
 
 				StreamWriter StreamWriter = new StreamWriter(CryptoStream);
 
@@ -208,9 +197,7 @@ namespace CheckUSB
 				else
 					FileStream = new FileStream(fileName,FileMode.Open);
 
-				CryptoStreamMode CryptoStreamMode = CryptoStreamMode.Read;
-
-				CryptoStream CryptoStream = new CryptoStream(FileStream, ICTransform, CryptoStreamMode);
+				CryptoStream CryptoStream = new CryptoStream(FileStream, ICTransform, CryptoStreamMode.Read);
 
 				StreamReader StreamReader = new StreamReader(CryptoStream);
 
@@ -236,8 +223,7 @@ namespace CheckUSB
 			try
 			{
 
-				Main_Load objMain_Load = new Main_Load();
-				objMain_Load = Load_PNPs();
+				Main_Load objMain_Load = Load_PNPs();
 
 				bool blnMatch = false;
 				
@@ -291,15 +277,12 @@ namespace CheckUSB
 		{
 			try
 			{
-				USBUtility usbUtil = new USBUtility();
-				Main_Load sOut = new Main_Load();
-				sOut = usbUtil.Load_PNPs();
+				Main_Load sOut = Load_PNPs();
 
 				string inp = "";
-				string drive = usbDrive;
 				
 				for(int i=0; i<sOut.Drive.Count; i++)
-					if(sOut.Drive[i].ToString() == drive)
+					if(sOut.Drive[i].ToString() == usbDrive)
 						inp = sOut.Cod_PNP[i].ToString();
 
 				if(inp == "")
@@ -322,12 +305,9 @@ namespace CheckUSB
 				if(usbDriveCode == "")
 					return "";
 
-				USBUtility usbUtil = new USBUtility();
-				Main_Load sOut = new Main_Load();
-				sOut = usbUtil.Load_PNPs();
+				Load_PNPs();
 
-				char[] charTemp = new char[1024];
-				charTemp = usbDriveCode.ToCharArray();
+				char[] charTemp = usbDriveCode.ToCharArray();
 
 				int[] intTemp = new int[charTemp.Length];
 
