@@ -14,8 +14,7 @@ namespace cIniFile
 			int Luna=Convert.ToInt32(Data.Substring(0,Data.IndexOf("/")));
 			Data=Data.Substring(Data.IndexOf("/")+1);
 			int An=Convert.ToInt32(Data);
-			DateTime x=new DateTime(An,Luna,Zi);
-			return x;
+			return new DateTime(An,Luna,Zi);
 
 			
 		}
@@ -34,8 +33,7 @@ namespace cIniFile
 				for (int i=0;i<s.Length;i++)
 
 				{
-					tmp="";
-					tmp+=System.Convert.ToString((s[i]+95));
+					tmp=System.Convert.ToString(s[i]+95);
 					while (tmp.Length<4) tmp="0"+tmp;
 					rs+=tmp;
 
@@ -146,7 +144,7 @@ namespace cIniFile
 		
 				StringBuilder temp = new StringBuilder(255);
 		
-				int i = GetPrivateProfileString(Section, Key, "", temp, 
+				GetPrivateProfileString(Section, Key, "", temp, 
 		
 					255, path);
 		
